@@ -24,6 +24,8 @@ public class HungerController : MonoBehaviour {
 		// Uses the first Beetle and Home found in the scene.
 		m_Beetle = FindObjectOfType<Beetle>();
 		m_Home = FindObjectOfType<Home>();
+		// Counts from the scene's start, also after a reload.
+		m_LastHungerIncreaseTime = Time.time;
 		UpdateHungerBar();
 	}
 	
