@@ -11,7 +11,6 @@ public class Beetle : MonoBehaviour {
 
 	bool m_Dead;
 
-	// Update is called once per frame
 	void Update () {
 		if(m_Dead){
 			return;
