@@ -60,7 +60,7 @@ public class Home : MonoBehaviour {
 		UpdateMass();
 	}
 	
-	void UpdateMass(){
+	public void UpdateMass(){
 		// Mass grows with the cube of the scale: 0.2 gives 1.25, 0.4 gives 10.
 		m_Rigidbody.mass = Mathf.Pow(transform.localScale.x / 0.2f,3) * 1.25f;
 	}

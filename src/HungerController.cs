@@ -70,10 +70,11 @@ public class HungerController : MonoBehaviour {
 	}
 	void Eat(){
 		// Eating at zero hunger does nothing and leaves the ball as it is.
-		if(m_HungerLevel > 0){
+		if(m_HungerLevel > 0 && m_Home.transform.localScale.x > m_Home.m_minSize){
 			m_HungerLevel--;
 			UpdateHungerBar();
             m_Home.transform.localScale += new Vector3(-0.1f, -0.1f, -0.1f);
+			m_Home.UpdateMass();
 		}
 	}
 }

@@ -63,9 +63,12 @@ public class JobTests {
 		Run("2.5");
 		Assert.Equal("2/10", bar.text);
 		Assert.True(canEat.gameObject.activeSelf);
+		Find<Home>().m_minSize = 0.95f;
+		Run("0.02 Eat");
 		Run("0.02 Eat");
 		Assert.Equal("1/10", bar.text);
 		Assert.Equal(0.9f, Ball.localScale.x, 3);
+		Assert.Equal(113.9f, Mass, 1);
 	}
 
 	[Fact]
