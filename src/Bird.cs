@@ -45,7 +45,7 @@ public class Bird : MonoBehaviour {
 
 			// Once the hunt time is spent, the next hunt is scheduled and a beetle caught outside
 			// its home is eaten.
-			if (huntTime < 0){
+			if (huntTime < 0 && huntTime + Time.deltaTime >= 0){
 				cameraScript.PlanHunt();
 				if(!beetle.IsInsideHome()){
 					EatBeetle();

@@ -107,7 +107,7 @@ public class JobTests {
 			Engine.Frame(0.02f);
 		}
 		Assert.Equal(bird.huntTime / 4, bird.nextDive, 3);
-		while (bird.huntTime > 0 || Field<bool>(bird, "diving")) {
+		while (bird.huntTime > 0) {
 			Engine.Frame(0.02f);
 		}
 		Assert.InRange(Field<float>(Find<CameraScript>(), "timeToHunt"), 19.9f, 40f);
