@@ -42,7 +42,7 @@ public class Beetle : MonoBehaviour {
 		transform.LookAt(target);
 	}
 
-	// Called on every frame once the bird has eaten the beetle, so it dies only once.
+	// Starving and the bird can both call it; it dies only once.
 	public void Die(){
 		if(m_Dead){
 			return;

@@ -66,6 +66,7 @@ public class CameraScript : MonoBehaviour {
 			dieTimer -= Time.deltaTime;
 			// Die is called 5 seconds after the beetle is hidden.
 			if(dieTimer < 0){
+				dead = false;
 				BeetleTransform.gameObject.GetComponent<Beetle>().Die();
 			}
 		}
