@@ -44,8 +44,6 @@ public class Home : MonoBehaviour {
 	}
 	
 	public void Push(Vector3 move){
-		Vector3 direction = transform.position - (m_Beetle.transform.position + new Vector3(0,1.1f,0));
-		Vector3 projected 	= Vector3.Project(move,direction);
 		// The force scales with mass, so acceleration stays move * 3 at any size.
 		m_Rigidbody.AddForce(move * m_Rigidbody.mass * 3, ForceMode.Force);
 	}
