@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraScript : MonoBehaviour {
 
-	[RangeAttribute(0.01f,1f)]
+	[Range(0.01f,1f)]
 	[SerializeField] float		SmoothFactor = 0.5f;
 	[SerializeField] Transform	BeetleTransform;
 	[SerializeField] Vector3 	BaseOffset;
