@@ -8,8 +8,8 @@ using static Program;
 
 // Each test plays the example's Terrain scene anew; the engine's state is shared, so the tests stay in
 // this one class, which xunit runs one at a time.
-public class JobTests {
-	public JobTests() {
+public class GameTests {
+	public GameTests() {
 		SceneManager.Builders["Terrain"] = Terrain;
 		Application.LoadLevel("Terrain");
 	}
